@@ -23,16 +23,4 @@ namespace Vikings_Extras
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(mist.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
         }
     }
-
-    /// <summary>
-    /// This runs after every environment FixedUpdate, so Apply is called each physics tick.
-    /// </summary>
-    [HarmonyPatch(typeof(EnvMan), "FixedUpdate")]
-    internal static class Patch_EnvMan_FixedUpdate_MistTotemFogClear
-    {
-        private static void Postfix()
-        {
-            MistTotemFogClear.Apply();
-        }
-    }
 }

@@ -14,7 +14,6 @@ using UnityEngine.SceneManagement;
 using System.Diagnostics;
 using BepInEx.Configuration;
 using Debug = System.Diagnostics.Debug;
-using Status_Effects;
 
 namespace Vikings_Extras
 {
@@ -63,6 +62,7 @@ namespace Vikings_Extras
 			_bootstrapped = true;
 
 			SetupServerSyncAndWatcher();
+			MenuQuickJoin.Register(Config);
 			
 			CE_ExcludeAdminsFromMarketplaceLeaderboard = Cfg(
 				"Compatibility",

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using BepInEx;
 using BepInEx.Configuration;
 using HarmonyLib;
@@ -51,5 +54,240 @@ namespace ServerSync
 	internal class ConfigurationManagerAttributes
 	{
 		[UsedImplicitly] public bool? ReadOnly = false;
+	}
+
+	/// <summary>
+	/// Sends the server's synchronized entries to each client that connects, with whether that
+	/// client is an admin. A client keeps its own values aside while connected and gets them back
+	/// when it disconnects. With the locking entry on, a non-admin client's synchronized entries are
+	/// read-only. A client older than MinimumRequiredVersion is dropped.
+	/// </summary>
+	[PublicAPI]
+	internal class ConfigSync
+	{
+		private static readonly List<ConfigSync> Instances = new();
+		private static readonly AccessTools.FieldRef<ConfigDescription, object[]> DescriptionTags =
+			AccessTools.FieldRefAccess<ConfigDescription, object[]>("<Tags>k__BackingField");
+
+		public readonly string Name;
+		public string? DisplayName;
+		public string? CurrentVersion;
+		public string? MinimumRequiredVersion;
+
+		public bool IsAdmin { get; private set; }
+		public bool IsSourceOfTruth { get; private set; } = true;
+		public bool IsLocked => _lockingEntry != null && Convert.ToBoolean(_lockingEntry.BaseConfig.BoxedValue) && !IsSourceOfTruth && !IsAdmin;
+
+		/// <summary>The session this instance syncs in; ZNet.instance when unset.</summary>
+		internal ZNet? Network;
+
+		private readonly List<OwnConfigEntryBase> _entries = new();
+		private OwnConfigEntryBase? _lockingEntry;
+		private ZRpc? _serverRpc;
+		private bool _applying;
+		private readonly Dictionary<OwnConfigEntryBase, string> _serverValues = new();
+
+		public ConfigSync(string name)
+		{
+			Name = name;
+			Instances.Add(this);
+		}
+
+		static ConfigSync()
+		{
+			ZNet.OnNewConnection += (znet, peer) =>
+			{
+				foreach (var sync in Instances.Where(s => (s.Network ?? ZNet.instance) == znet)) sync.OnNewConnection(znet, peer);
+			};
+			ZNet.OnDisconnectedFromServer += znet =>
+			{
+				foreach (var sync in Instances.Where(s => (s.Network ?? ZNet.instance) == znet)) sync.OnDisconnected();
+			};
+		}
+
+		private string ConfigRpc => Name + " ConfigSync";
+		private string VersionRpc => Name + " VersionCheck";
+		private string ChangeRpc => Name + " ConfigChange";
+
+		public SyncedConfigEntry<T> AddConfigEntry<T>(ConfigEntry<T> configEntry)
+		{
+			if (_entries.FirstOrDefault(e => e.BaseConfig == configEntry) is SyncedConfigEntry<T> existing) return existing;
+			var synced = new SyncedConfigEntry<T>(configEntry);
+			var tags = configEntry.Description.Tags ?? Array.Empty<object>();
+			if (!tags.OfType<ConfigurationManagerAttributes>().Any())
+				DescriptionTags(configEntry.Description) = tags.Append(new ConfigurationManagerAttributes()).ToArray();
+			configEntry.SettingChanged += (_, _) => OnLocalChange(synced);
+			_entries.Add(synced);
+			return synced;
+		}
+
+		public SyncedConfigEntry<T> AddLockingConfigEntry<T>(ConfigEntry<T> lockingConfig) where T : IConvertible
+		{
+			var synced = AddConfigEntry(lockingConfig);
+			_lockingEntry = synced;
+			return synced;
+		}
+
+		private void OnNewConnection(ZNet znet, ZNetPeer peer)
+		{
+			if (znet.IsServer())
+			{
+				peer.m_rpc.Register<ZPackage>(VersionRpc, (rpc, pkg) => OnClientVersion(znet, peer, pkg));
+				peer.m_rpc.Register<ZPackage>(ChangeRpc, (rpc, pkg) => OnClientChange(znet, peer, pkg));
+				return;
+			}
+
+			_serverRpc = peer.m_rpc;
+			peer.m_rpc.Register<ZPackage>(ConfigRpc, (rpc, pkg) => OnServerConfig(pkg));
+			var version = new ZPackage();
+			version.Write(CurrentVersion ?? "");
+			version.Write(MinimumRequiredVersion ?? "");
+			peer.m_rpc.Invoke(VersionRpc, version);
+		}
+
+		private void OnClientVersion(ZNet znet, ZNetPeer peer, ZPackage pkg)
+		{
+			string clientVersion = pkg.ReadString();
+			if (IsOlder(clientVersion, MinimumRequiredVersion))
+			{
+				BepInEx.Logging.Logger.CreateLogSource("ServerSync").LogWarning(
+					$"Disconnecting {peer.m_socket.GetHostName()}: {DisplayName ?? Name} {clientVersion} is older than the required version {MinimumRequiredVersion}.");
+				znet.Disconnect(peer);
+				return;
+			}
+
+			peer.m_rpc.Invoke(ConfigRpc, Package(znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName())));
+		}
+
+		private static bool IsOlder(string version, string? minimum)
+		{
+			if (string.IsNullOrEmpty(minimum)) return false;
+			if (Version.TryParse(version, out var v) && Version.TryParse(minimum, out var min)) return v < min;
+			return string.CompareOrdinal(version, minimum) < 0;
+		}
+
+		private ZPackage Package(bool isAdmin)
+		{
+			var pkg = new ZPackage();
+			pkg.Write(isAdmin);
+			var synced = _entries.Where(e => e.SynchronizedConfig).ToList();
+			pkg.Write(synced.Count);
+			foreach (var entry in synced)
+			{
+				pkg.Write(entry.BaseConfig.Definition.Section);
+				pkg.Write(entry.BaseConfig.Definition.Key);
+				pkg.Write(entry.BaseConfig.GetSerializedValue());
+			}
+
+			return pkg;
+		}
+
+		private void OnServerConfig(ZPackage pkg)
+		{
+			IsSourceOfTruth = false;
+			IsAdmin = pkg.ReadBool();
+			int count = pkg.ReadInt();
+			Apply(() =>
+			{
+				for (int i = 0; i < count; i++)
+				{
+					var definition = new ConfigDefinition(pkg.ReadString(), pkg.ReadString());
+					string value = pkg.ReadString();
+					var entry = _entries.FirstOrDefault(e => e.SynchronizedConfig && e.BaseConfig.Definition.Equals(definition));
+					if (entry == null) continue;
+					entry.LocalBaseValue ??= entry.BaseConfig.BoxedValue;
+					_serverValues[entry] = value;
+					entry.BaseConfig.SetSerializedValue(value);
+				}
+			});
+
+			UpdateReadOnly();
+		}
+
+		private void OnDisconnected()
+		{
+			_serverRpc = null;
+			IsSourceOfTruth = true;
+			IsAdmin = false;
+			_serverValues.Clear();
+			Apply(() =>
+			{
+				foreach (var entry in _entries.Where(e => e.LocalBaseValue != null))
+				{
+					entry.BaseConfig.BoxedValue = entry.LocalBaseValue!;
+					entry.LocalBaseValue = null;
+				}
+			});
+
+			UpdateReadOnly();
+		}
+
+		private void UpdateReadOnly()
+		{
+			foreach (var entry in _entries.Where(e => e.SynchronizedConfig))
+			foreach (var attributes in entry.BaseConfig.Description.Tags.OfType<ConfigurationManagerAttributes>())
+				attributes.ReadOnly = IsLocked;
+		}
+
+		/// <summary>
+		/// A change made here. On a locked client the live value goes back to the server's and the
+		/// change is kept as the local value; on another client it is sent to the server; on the
+		/// server it is sent to every client.
+		/// </summary>
+		private void OnLocalChange<T>(SyncedConfigEntry<T> entry)
+		{
+			if (_applying || !entry.SynchronizedConfig) return;
+			if (!IsSourceOfTruth)
+			{
+				if (!IsLocked)
+				{
+					_serverRpc?.Invoke(ChangeRpc, Single(entry));
+					return;
+				}
+
+				if (!_serverValues.TryGetValue(entry, out string? serverValue)) return;
+				T local = entry.Value;
+				Apply(() => entry.BaseConfig.SetSerializedValue(serverValue));
+				entry.AssignLocalValue(local);
+				return;
+			}
+
+			var znet = Network ?? ZNet.instance;
+			if (znet == null || !znet.IsServer()) return;
+			foreach (var peer in znet.GetPeers().Where(p => !p.m_server))
+				peer.m_rpc.Invoke(ConfigRpc, Package(znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName())));
+		}
+
+		private static ZPackage Single(OwnConfigEntryBase entry)
+		{
+			var pkg = new ZPackage();
+			pkg.Write(entry.BaseConfig.Definition.Section);
+			pkg.Write(entry.BaseConfig.Definition.Key);
+			pkg.Write(entry.BaseConfig.GetSerializedValue());
+			return pkg;
+		}
+
+		/// <summary>A client's change: taken from an admin, or from anyone while the configuration is unlocked.</summary>
+		private void OnClientChange(ZNet znet, ZNetPeer peer, ZPackage pkg)
+		{
+			var definition = new ConfigDefinition(pkg.ReadString(), pkg.ReadString());
+			string value = pkg.ReadString();
+			bool locked = _lockingEntry != null && Convert.ToBoolean(_lockingEntry.BaseConfig.BoxedValue);
+			if (locked && !znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName())) return;
+			_entries.FirstOrDefault(e => e.SynchronizedConfig && e.BaseConfig.Definition.Equals(definition))?.BaseConfig.SetSerializedValue(value);
+		}
+
+		private void Apply(Action action)
+		{
+			_applying = true;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				_applying = false;
+			}
+		}
 	}
 }

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using BepInEx;
+using BepInEx.Bootstrap;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Vikings_Extras;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Vikings_Extras.Tests;
+
+/// <summary>
+/// The one loaded plug-in that every test shares (its Awake runs once): the host loads the other
+/// plug-ins first, then Vikings_Extras, starts a local server session and loads the "main" scene.
+/// </summary>
+internal static class Game
+{
+	private static Vikings_ExtrasPlugin? _plugin;
+
+	public static Vikings_ExtrasPlugin Plugin
+	{
+		get
+		{
+			if (_plugin != null) return _plugin;
+			Paths.ConfigPath = Path.Combine(Path.GetTempPath(), "vikings-extras-tests-" + Guid.NewGuid().ToString("N"));
+			Chainloader.LoadPlugin<Jewelcrafting.JewelcraftingPlugin>();
+			Chainloader.LoadPlugin<Marketplace.MarketplacePlugin>();
+			_plugin = Chainloader.LoadPlugin<Vikings_ExtrasPlugin>();
+			GameHost.StartSession(server: true, dedicated: false);
+			SceneManager.LoadScene("main");
+			Host.Step();
+			return _plugin;
+		}
+	}
+
+	public static ObjectDB DB
+	{
+		get
+		{
+			_ = Plugin;
+			return ObjectDB.instance!;
+		}
+	}
+}
