@@ -154,13 +154,16 @@ namespace UnityEngine
 		{
 			this.name = name;
 			m_isAsset = asset;
-			Attach(new Transform());
+			m_transform = new Transform();
+			Attach(m_transform);
 		}
 
 		/// <summary>An asset that is not in the scene (a prefab): its components do not wake.</summary>
 		internal static GameObject CreateAsset(string name) => new(name, true);
 
-		public Transform transform => (Transform)m_components[0];
+		private readonly Transform m_transform;
+
+		public Transform transform => m_transform;
 		public GameObject gameObject => this;
 		public bool activeSelf => m_activeSelf;
 
@@ -239,9 +242,10 @@ namespace UnityEngine
 		internal override void DestroyNow()
 		{
 			if (m_destroyed) return;
-			foreach (var child in transform.m_children.ToList()) child.gameObject.DestroyNow();
+			var own = transform;
+			own.parent?.m_children.Remove(own);
+			foreach (var child in own.m_children.ToList()) child.gameObject.DestroyNow();
 			foreach (var component in m_components.ToList()) component.DestroyNow();
-			transform.parent?.m_children.Remove(transform);
 			base.DestroyNow();
 		}
 	}
