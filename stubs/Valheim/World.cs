@@ -51,6 +51,7 @@ public class EnvMan : MonoBehaviour
 	public MeshRenderer? m_clouds;
 	public List<EnvSetup> m_environments = new();
 	[NonSerialized] public EnvSetup? m_currentEnv;
+	[NonSerialized] public float m_dayFraction = 0.5f;
 	[NonSerialized] public float m_smoothDayFraction = 0.5f;
 	[NonSerialized] public Color m_sunFogColor = Color.white;
 	[NonSerialized] public Heightmap.Biome m_currentBiome = Heightmap.Biome.Meadows;
@@ -70,7 +71,10 @@ public class EnvMan : MonoBehaviour
 
 	public static bool IsWet() => instance != null && instance.m_currentEnv != null && instance.m_currentEnv.m_isWet;
 
-	public static bool IsNight() => instance != null && (instance.m_smoothDayFraction < 0.25f || instance.m_smoothDayFraction > 0.75f);
+	/// <summary>The world's time of day, 0 to 1 (0.5 is noon).</summary>
+	public float GetDayFraction() => m_dayFraction;
+
+	public static bool IsNight() => instance != null && (instance.GetDayFraction() < 0.25f || instance.GetDayFraction() > 0.75f);
 
 	public static bool IsDay() => !IsNight();
 
@@ -84,6 +88,7 @@ public class EnvMan : MonoBehaviour
 	public void UpdateEnvironment(float dt)
 	{
 		if (m_currentEnv == null) return;
+		m_smoothDayFraction = Mathf.MoveTowards(m_smoothDayFraction, GetDayFraction(), dt * 0.1f);
 		float f = m_smoothDayFraction;
 		float morning = Mathf.Clamp01(1f - Mathf.Abs(f - 0.25f) / 0.1f);
 		float evening = Mathf.Clamp01(1f - Mathf.Abs(f - 0.75f) / 0.1f);

@@ -35,6 +35,29 @@ internal static class Game
 		}
 	}
 
+	/// <summary>Runs a test with a local player in the world, who leaves it afterwards.</summary>
+	public static void WithPlayer(Action<Player> test)
+	{
+		_ = Plugin;
+		var player = GameHost.SpawnPlayer(42, Vector3.zero);
+		try
+		{
+			test(player);
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(player.gameObject);
+		}
+	}
+
+	/// <summary>Gives the player one of the item and equips it.</summary>
+	public static ItemDrop.ItemData Equip(Player player, string prefab)
+	{
+		var item = player.GetInventory().AddItem(DB.GetItemPrefab(prefab)!, 1)!;
+		Assert.True(player.EquipItem(item));
+		return item;
+	}
+
 	public static ObjectDB DB
 	{
 		get
