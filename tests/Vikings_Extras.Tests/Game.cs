@@ -19,12 +19,18 @@ internal static class Game
 {
 	private static Vikings_ExtrasPlugin? _plugin;
 
+	public static UnityEngine.Audio.AudioMixer BundleMixer { get; private set; } = null!;
+
 	public static Vikings_ExtrasPlugin Plugin
 	{
 		get
 		{
 			if (_plugin != null) return _plugin;
 			Paths.ConfigPath = Path.Combine(Path.GetTempPath(), "vikings-extras-tests-" + Guid.NewGuid().ToString("N"));
+			// The bundle's sounds point at the bundle's own mixer, as a built bundle's do.
+			var bundle = AssetBundle.LoadFromStream(typeof(Vikings_ExtrasPlugin).Assembly.GetManifestResourceStream("Vikings_Extras.assets.rd_extras")!)!;
+			BundleMixer = new UnityEngine.Audio.AudioMixer("rd_extras_mixer", "music", "SFX");
+			bundle.LoadAsset<GameObject>("sfx_bow_draw_rd_extras")!.GetComponent<AudioSource>()!.outputAudioMixerGroup = BundleMixer.FindMatchingGroups("music")[0];
 			Chainloader.LoadPlugin<Jewelcrafting.JewelcraftingPlugin>();
 			Chainloader.LoadPlugin<Marketplace.MarketplacePlugin>();
 			_plugin = Chainloader.LoadPlugin<Vikings_ExtrasPlugin>();
