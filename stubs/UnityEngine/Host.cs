@@ -41,7 +41,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = 0.02f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float unscaledTime => realtimeSinceStartup;
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
@@ -51,7 +50,6 @@ namespace UnityEngine
 	{
 		/// <summary>Set by the host: true for a headless (batch mode) run.</summary>
 		public static bool isBatchMode { get; set; }
-		public static bool isPlaying => true;
 	}
 
 	public static class Debug
@@ -140,11 +138,6 @@ namespace UnityEngine
 			s_coroutines.Add(coroutine);
 			Advance(coroutine);
 			return coroutine;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (var c in s_coroutines.Where(c => c.m_owner == (object)owner)) c.m_done = true;
 		}
 
 		private static void Advance(Coroutine coroutine)

@@ -25,7 +25,6 @@ namespace UnityEngine
 
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
-		public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
@@ -163,11 +162,7 @@ namespace UnityEngine
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Abs(float v) => MathF.Abs(v);
 		public static int CeilToInt(float v) => (int)MathF.Ceiling(v);
-		public static int FloorToInt(float v) => (int)MathF.Floor(v);
 		public static int RoundToInt(float v) => (int)MathF.Round(v, MidpointRounding.ToEven);
-		public static bool Approximately(float a, float b) => MathF.Abs(a - b) < 1e-5f;
-		public static float Sqrt(float v) => MathF.Sqrt(v);
-		public static float Pow(float v, float p) => MathF.Pow(v, p);
 	}
 
 	public static class Random

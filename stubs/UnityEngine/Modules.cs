@@ -22,7 +22,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, int> s_ids = new();
 		private static readonly Dictionary<int, Color> s_colors = new();
-		private static readonly Dictionary<int, float> s_floats = new();
 		private static readonly Dictionary<string, Shader> s_shaders = new();
 
 		/// <summary>The game's shaders by name; a name never seen before makes a new one, as a loaded game would have it.</summary>
@@ -42,9 +41,6 @@ namespace UnityEngine
 		public static void SetGlobalColor(int nameID, Color value) => s_colors[nameID] = value;
 		public static Color GetGlobalColor(string name) => GetGlobalColor(PropertyToID(name));
 		public static Color GetGlobalColor(int nameID) => s_colors.TryGetValue(nameID, out var c) ? c : default;
-		public static void SetGlobalFloat(string name, float value) => s_floats[PropertyToID(name)] = value;
-		public static void SetGlobalFloat(int nameID, float value) => s_floats[nameID] = value;
-		public static float GetGlobalFloat(int nameID) => s_floats.TryGetValue(nameID, out var f) ? f : 0f;
 	}
 
 	public sealed class Material : Object
@@ -126,8 +122,6 @@ namespace UnityEngine
 			return Load(reader.ReadToEnd());
 		}
 
-		public static AssetBundle? LoadFromFile(string path) => File.Exists(path) ? Load(File.ReadAllText(path)) : null;
-
 		private static AssetBundle? Load(string text)
 		{
 			var bundle = new AssetBundle();
@@ -184,8 +178,6 @@ namespace UnityEngine
 			m_assets.Select(a => a is T t ? t : a is GameObject go && typeof(Component).IsAssignableFrom(typeof(T)) ? go.GetComponent<T>() : null)
 				.Where(a => a != null).Select(a => a!).ToArray();
 
-		public string[] GetAllAssetNames() => m_assets.Select(a => a.name).ToArray();
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			s_loaded.Remove(this);
@@ -231,7 +223,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded => !string.IsNullOrEmpty(name);
 	}
 
 	public static class SceneManager
@@ -263,9 +254,7 @@ namespace UnityEngine.Events
 		private List<UnityAction> m_calls = new();
 
 		public void AddListener(UnityAction call) => m_calls.Add(call);
-		public void RemoveListener(UnityAction call) => m_calls.Remove(call);
 		public void RemoveAllListeners() => m_calls.Clear();
-		public int GetListenerCount() => m_calls.Count;
 
 		public void Invoke()
 		{

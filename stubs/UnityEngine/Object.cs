@@ -70,8 +70,6 @@ namespace UnityEngine
 			else obj.DestroyNow();
 		}
 
-		public static void DestroyImmediate(Object obj) => Destroy(obj);
-
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -165,7 +163,6 @@ namespace UnityEngine
 
 		public Transform transform => m_transform;
 		public GameObject gameObject => this;
-		public bool activeSelf => m_activeSelf;
 
 		public bool activeInHierarchy =>
 			m_activeSelf && !m_isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -297,14 +294,8 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 
-		public void StopCoroutine(Coroutine routine) => routine.m_done = true;
-
-		public void StopAllCoroutines() => Host.StopCoroutines(this);
-
 		public void Invoke(string methodName, float time) =>
 			Host.Schedule(Time.time + time, () => { if (this) Host.Call(this, methodName); });
-
-		public void CancelInvoke() { }
 	}
 
 	public class ScriptableObject : Object
@@ -325,7 +316,6 @@ namespace UnityEngine
 		internal readonly List<Transform> m_children = new();
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 
 		public Transform? parent
 		{
@@ -334,7 +324,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => m_parent == null ? this : m_parent.root;
-		public int childCount => m_children.Count;
 
 		public Vector3 position
 		{
@@ -375,16 +364,12 @@ namespace UnityEngine
 			return current;
 		}
 
-		public int GetSiblingIndex() => m_parent?.m_children.IndexOf(this) ?? 0;
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_parent == null) return;
 			m_parent.m_children.Remove(this);
 			m_parent.m_children.Insert(Math.Clamp(index, 0, m_parent.m_children.Count), this);
 		}
-
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
 	}

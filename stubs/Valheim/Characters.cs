@@ -53,7 +53,6 @@ public class HitData
 
 	public float GetTotalDamage() => m_damage.GetTotalDamage();
 	public Character? GetAttacker() => m_attacker;
-	public void SetAttacker(Character attacker) => m_attacker = attacker;
 }
 
 public class Skills : MonoBehaviour
@@ -125,8 +124,6 @@ public class StatusEffect : ScriptableObject
 
 	public void ResetTime() => m_time = 0f;
 
-	public float GetRemaningTime() => m_ttl - m_time;
-
 	public virtual void Stop() { }
 
 	/// <summary>A copy for one character, keeping the name (and so the hash).</summary>
@@ -143,10 +140,8 @@ public class StatusEffect : ScriptableObject
 	public virtual void ModifyJump(Vector3 baseJump, ref Vector3 jump) { }
 }
 
-public class SE_Stats : StatusEffect
-{
-	public float m_jumpModifier;
-}
+
+public class SE_Stats : StatusEffect { }
 
 public class SE_Rested : SE_Stats
 {

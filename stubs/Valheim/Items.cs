@@ -70,7 +70,6 @@ public class ItemDrop : MonoBehaviour
 		public ItemData.ItemType m_itemType = ItemData.ItemType.Misc;
 		public Sprite[] m_icons = Array.Empty<Sprite>();
 		public int m_maxStackSize = 1;
-		public int m_maxQuality = 1;
 		public bool m_useDurability;
 		public float m_maxDurability = 100f;
 		public float m_durabilityPerLevel = 50f;
@@ -153,7 +152,6 @@ public class Recipe : ScriptableObject
 	public int m_amount = 1;
 	public bool m_enabled = true;
 	public CraftingStation? m_craftingStation;
-	public CraftingStation? m_repairStation;
 	public int m_minStationLevel = 1;
 	public Piece.Requirement[] m_resources = Array.Empty<Piece.Requirement>();
 }
@@ -161,11 +159,7 @@ public class Recipe : ScriptableObject
 public class CraftingStation : MonoBehaviour
 {
 	public string m_name = "";
-	public EffectList m_craftItemEffects = new();
 	public EffectList m_craftItemDoneEffects = new();
-	public int m_level = 1;
-
-	public int GetLevel() => m_level;
 }
 
 public class Piece : MonoBehaviour
@@ -217,7 +211,6 @@ public class Piece : MonoBehaviour
 	public ComfortGroup m_comfortGroup = ComfortGroup.None;
 	public bool m_repairPiece;
 	public bool m_canBeRemoved = true;
-	public bool m_isUpgrade;
 	public CraftingStation? m_craftingStation;
 	public Requirement[] m_resources = Array.Empty<Requirement>();
 
@@ -241,7 +234,6 @@ public class PieceTable : MonoBehaviour
 	public List<string> m_categoryLabels = new();
 	public bool m_canRemovePieces = true;
 	public bool m_canRemoveFeasts = true;
-	public bool m_useCategories = true;
 	[NonSerialized] public List<Piece> m_availablePieces = new();
 
 	/// <summary>Fills m_availablePieces with the enabled pieces the player may build.</summary>
@@ -282,7 +274,6 @@ public class EffectList
 	{
 		public GameObject? m_prefab;
 		public bool m_enabled = true;
-		public int m_variant = -1;
 		public bool m_attach;
 		public bool m_follow;
 		public bool m_scale;
@@ -348,9 +339,6 @@ public class ObjectDB : MonoBehaviour
 	public GameObject? GetItemPrefab(int hash) => m_itemByHash.TryGetValue(hash, out var item) ? item : null;
 
 	public StatusEffect? GetStatusEffect(int nameHash) => m_StatusEffects.FirstOrDefault(se => se && se.NameHash() == nameHash);
-
-	public Recipe? GetRecipe(ItemDrop.ItemData item) =>
-		m_recipes.FirstOrDefault(r => r && r.m_item != null && r.m_item.m_itemData.m_shared.m_name == item.m_shared.m_name);
 }
 
 public class InventoryGui : MonoBehaviour

@@ -40,31 +40,12 @@ public sealed class ZPackage
 	private readonly List<object?> m_values = new();
 	private int m_read;
 
-	public void Write(object? value) => m_values.Add(value is ZPackage p ? p.Copy() : value);
-	public void Write(string value) => m_values.Add(value);
-	public void Write(int value) => m_values.Add(value);
-	public void Write(long value) => m_values.Add(value);
-	public void Write(bool value) => m_values.Add(value);
-	public void Write(float value) => m_values.Add(value);
-	public void Write(ZPackage value) => m_values.Add(value.Copy());
+	public void Write(object? value) => m_values.Add(value);
 
 	public string ReadString() => (string)m_values[m_read++]!;
 	public int ReadInt() => (int)m_values[m_read++]!;
-	public long ReadLong() => (long)m_values[m_read++]!;
 	public bool ReadBool() => (bool)m_values[m_read++]!;
-	public float ReadSingle() => (float)m_values[m_read++]!;
-	public ZPackage ReadPackage() => ((ZPackage)m_values[m_read++]!).Copy();
 	internal object? ReadObject() => m_values[m_read++];
-
-	public int Size() => m_values.Count;
-	public void SetPos(int pos) => m_read = pos;
-
-	private ZPackage Copy()
-	{
-		var copy = new ZPackage();
-		copy.m_values.AddRange(m_values);
-		return copy;
-	}
 }
 
 public interface ISocket
@@ -94,13 +75,7 @@ public sealed class ZRpc
 
 	public ZRpc(ISocket socket) => m_socket = socket;
 
-	public ISocket GetSocket() => m_socket;
-
-	public void Register(string name, Action<ZRpc, ZPackage> f) => m_functions[name.GetStableHashCode()] = f;
-
 	public void Register<T>(string name, Action<ZRpc, T> f) => m_functions[name.GetStableHashCode()] = (rpc, pkg) => f(rpc, (T)pkg.ReadObject()!);
-
-	public void Unregister(string name) => m_functions.Remove(name.GetStableHashCode());
 
 	/// <summary>Sends to the other end, which runs the method registered under that name.</summary>
 	public void Invoke(string method, params object?[] parameters)
@@ -117,7 +92,6 @@ public sealed class ZNetPeer
 	public readonly ZRpc m_rpc;
 	public readonly ISocket m_socket;
 	public long m_uid;
-	public string m_playerName = "";
 	public bool m_server;
 
 	public ZNetPeer(ISocket socket, bool server)
@@ -126,8 +100,6 @@ public sealed class ZNetPeer
 		m_rpc = new ZRpc(socket);
 		m_server = server;
 	}
-
-	public bool IsReady() => m_socket.IsConnected();
 }
 
 public class ZNet : MonoBehaviour
@@ -159,7 +131,6 @@ public class ZNet : MonoBehaviour
 	}
 
 	public bool IsServer() => m_isServer;
-	public bool IsDedicated() => m_dedicated;
 	public long GetUID() => m_uid;
 
 	public bool LocalPlayerIsAdminOrHost() => m_isServer && !m_dedicated || m_localIsAdmin;
@@ -171,8 +142,6 @@ public class ZNet : MonoBehaviour
 	public ZNetPeer? GetServerPeer() => m_peers.FirstOrDefault(p => p.m_server);
 
 	public List<ZNetPeer> GetPeers() => m_peers.ToList();
-
-	public ZRpc? GetServerRPC() => GetServerPeer()?.m_rpc;
 
 	/// <summary>
 	/// Joins a client ZNet to a server ZNet with a loopback pair of peers: each side gets a peer for
@@ -217,21 +186,6 @@ public class ZNet : MonoBehaviour
 		((ZLoopbackSocket)peer.m_socket).m_connected = false;
 		m_peers.Remove(peer);
 	}
-
-	/// <summary>Runs an action with ZNet.instance set to the given ZNet (two sessions in one process).</summary>
-	public static void WithInstance(ZNet znet, Action action)
-	{
-		var previous = instance;
-		instance = znet;
-		try
-		{
-			action();
-		}
-		finally
-		{
-			instance = previous;
-		}
-	}
 }
 
 public sealed class ZDO
@@ -251,7 +205,6 @@ public class ZNetView : MonoBehaviour
 	public bool IsValid() => m_zdo != null;
 	public bool IsOwner() => m_zdo != null && m_zdo.IsOwner();
 
-	public void Register(string name, Action<long> f) => m_functions[name.GetStableHashCode()] = (s, _) => f(s);
 	public void Register<T>(string name, Action<long, T> f) => m_functions[name.GetStableHashCode()] = (s, a) => f(s, (T)a[0]!);
 
 	/// <summary>Runs the RPC at the object's owner; in one process the owner is here.</summary>

@@ -76,8 +76,6 @@ public class EnvMan : MonoBehaviour
 
 	public static bool IsNight() => instance != null && (instance.GetDayFraction() < 0.25f || instance.GetDayFraction() > 0.75f);
 
-	public static bool IsDay() => !IsNight();
-
 	public Heightmap.Biome GetCurrentBiome() => m_currentBiome;
 
 	public EnvSetup? GetCurrentEnvironment() => m_currentEnv;
@@ -171,7 +169,6 @@ public class CharacterDrop : MonoBehaviour
 public class Fireplace : MonoBehaviour
 {
 	public float m_startFuel;
-	public float m_maxFuel = 10f;
 	[NonSerialized] public float m_fuel;
 
 	public void Awake() => m_fuel = m_startFuel;

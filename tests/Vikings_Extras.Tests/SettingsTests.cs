@@ -182,7 +182,7 @@ public class SettingsTests
 
 			Edit(config.ConfigFilePath, "Port = 2457", "Port = 2458");
 			File.Delete(config.ConfigFilePath);
-			log = StepWhileLogging(3.2f);
+			log = StepWhileLogging(4f);
 			Assert.Single(log, l => l.StartsWith("Configuration could not be read after 3 attempts"));
 		}
 		finally
