@@ -53,34 +53,6 @@ namespace BepInEx.Configuration
 		public abstract string ToDescriptionString();
 	}
 
-	public class AcceptableValueRange<T> : AcceptableValueBase where T : IComparable
-	{
-		public AcceptableValueRange(T minValue, T maxValue) : base(typeof(T))
-		{
-			MinValue = minValue;
-			MaxValue = maxValue;
-		}
-
-		public T MinValue { get; }
-		public T MaxValue { get; }
-
-		public override object Clamp(object value) =>
-			MinValue.CompareTo(value) > 0 ? MinValue : MaxValue.CompareTo(value) < 0 ? MaxValue : value;
-
-		public override bool IsValid(object value) => MinValue.CompareTo(value) <= 0 && MaxValue.CompareTo(value) >= 0;
-		public override string ToDescriptionString() => $"# Acceptable value range: From {MinValue} to {MaxValue}";
-	}
-
-	public class AcceptableValueList<T> : AcceptableValueBase where T : IEquatable<T>
-	{
-		public AcceptableValueList(params T[] acceptableValues) : base(typeof(T)) => AcceptableValues = acceptableValues;
-
-		public T[] AcceptableValues { get; }
-		public override object Clamp(object value) => IsValid(value) ? value : AcceptableValues[0]!;
-		public override bool IsValid(object value) => value is T t && AcceptableValues.Contains(t);
-		public override string ToDescriptionString() => "# Acceptable values: " + string.Join(", ", AcceptableValues);
-	}
-
 	public abstract class ConfigEntryBase
 	{
 		protected ConfigEntryBase(ConfigFile configFile, ConfigDefinition definition, Type settingType, object defaultValue, ConfigDescription? description)
@@ -115,8 +87,6 @@ namespace BepInEx.Configuration
 
 		protected T ClampValue<T>(T value) =>
 			Description.AcceptableValues != null && value != null ? (T)Description.AcceptableValues.Clamp(value) : value;
-
-		protected void OnSettingChanged(object sender) => ConfigFile.OnSettingChanged(sender, this);
 	}
 
 	public sealed class ConfigEntry<T> : ConfigEntryBase
@@ -140,17 +110,11 @@ namespace BepInEx.Configuration
 				if (Equals(m_value, value)) return;
 				m_value = value;
 				SettingChanged?.Invoke(this, EventArgs.Empty);
-				OnSettingChanged(this);
+				if (ConfigFile.SaveOnConfigSet) ConfigFile.Save();
 			}
 		}
 
 		public override object BoxedValue { get => m_value!; set => Value = (T)value; }
-	}
-
-	public sealed class SettingChangedEventArgs : EventArgs
-	{
-		public SettingChangedEventArgs(ConfigEntryBase changedSetting) => ChangedSetting = changedSetting;
-		public ConfigEntryBase ChangedSetting { get; }
 	}
 
 	public class ConfigFile
@@ -168,23 +132,6 @@ namespace BepInEx.Configuration
 
 		public string ConfigFilePath { get; }
 		public bool SaveOnConfigSet { get; set; } = true;
-		public IEnumerable<ConfigDefinition> Keys => m_entries.Keys;
-		public int Count => m_entries.Count;
-		public ConfigEntryBase this[ConfigDefinition key] => m_entries[key];
-		public ConfigEntryBase this[string section, string key] => m_entries[new ConfigDefinition(section, key)];
-
-		public event EventHandler<SettingChangedEventArgs>? SettingChanged;
-		public event EventHandler? ConfigReloaded;
-
-		public bool ContainsKey(ConfigDefinition key) => m_entries.ContainsKey(key);
-
-		public bool TryGetEntry<T>(string section, string key, out ConfigEntry<T> entry)
-		{
-			bool found = m_entries.TryGetValue(new ConfigDefinition(section, key), out var e) && e is ConfigEntry<T>;
-			entry = found ? (ConfigEntry<T>)m_entries[new ConfigDefinition(section, key)] : null!;
-			return found;
-		}
-
 		public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description) =>
 			Bind(section, key, defaultValue, new ConfigDescription(description));
 
@@ -230,7 +177,6 @@ namespace BepInEx.Configuration
 				}
 			}
 
-			ConfigReloaded?.Invoke(this, EventArgs.Empty);
 		}
 
 		public void Save()
@@ -262,12 +208,6 @@ namespace BepInEx.Configuration
 
 				File.WriteAllText(ConfigFilePath, text.ToString());
 			}
-		}
-
-		internal void OnSettingChanged(object sender, ConfigEntryBase entry)
-		{
-			SettingChanged?.Invoke(sender, new SettingChangedEventArgs(entry));
-			if (SaveOnConfigSet) Save();
 		}
 	}
 

@@ -19,9 +19,7 @@ namespace UnityEngine
 		public static Vector3 zero => new(0, 0, 0);
 		public static Vector3 one => new(1, 1, 1);
 		public static Vector3 up => new(0, 1, 0);
-		public static Vector3 down => new(0, -1, 0);
 		public static Vector3 forward => new(0, 0, 1);
-		public static Vector3 right => new(1, 0, 0);
 
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
@@ -76,7 +74,6 @@ namespace UnityEngine
 		public static Color black => new(0, 0, 0, 1);
 		public static Color white => new(1, 1, 1, 1);
 		public static Color gray => new(0.5f, 0.5f, 0.5f, 1);
-		public static Color clear => new(0, 0, 0, 0);
 
 		public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
 
@@ -139,7 +136,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI;
 		public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
@@ -171,7 +167,5 @@ namespace UnityEngine
 
 		public static void InitState(int seed) => s_random = new System.Random(seed);
 		public static float value => (float)s_random.NextDouble();
-		public static float Range(float min, float max) => min + (float)s_random.NextDouble() * (max - min);
-		public static int Range(int min, int max) => max <= min ? min : s_random.Next(min, max);
 	}
 }

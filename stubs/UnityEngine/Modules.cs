@@ -99,7 +99,6 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioMixerGroup? outputAudioMixerGroup;
-		public float volume = 1f;
 	}
 
 	/// <summary>
@@ -305,10 +304,7 @@ namespace TMPro
 		public string text = "";
 		public UnityEngine.Color faceColor = UnityEngine.Color.white;
 		public bool enableVertexGradient;
-		public int meshUpdates;
-
-		public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) => meshUpdates++;
+		/// <summary>Nothing is drawn, so there is no mesh to rebuild.</summary>
+		public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { }
 	}
-
-	public class TextMeshProUGUI : TMP_Text { }
 }

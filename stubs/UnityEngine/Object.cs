@@ -75,8 +75,6 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object =>
 			s_all.OfType<T>().Where(o => o && !(o is Component c && c.gameObject.m_isAsset)).ToArray();
 
-		public static T? FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
 		internal virtual void DestroyNow()
 		{
 			m_destroyed = true;
@@ -198,16 +196,6 @@ namespace UnityEngine
 
 		public T? GetComponent<T>() => m_components.OfType<T>().FirstOrDefault();
 
-		public Component? GetComponent(Type type) => m_components.FirstOrDefault(type.IsInstanceOfType);
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>()!;
-			return component != null;
-		}
-
-		public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
-
 		public T? GetComponentInChildren<T>(bool includeInactive = false) =>
 			GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
@@ -223,17 +211,6 @@ namespace UnityEngine
 			if (!includeInactive && !go.m_activeSelf) return;
 			found.AddRange(go.m_components.OfType<T>());
 			foreach (var child in go.transform.m_children) Collect(child.gameObject, includeInactive, found);
-		}
-
-		public T? GetComponentInParent<T>()
-		{
-			for (Transform? t = transform; t != null; t = t.parent)
-			{
-				var c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-
-			return default;
 		}
 
 		internal override void DestroyNow()
@@ -258,12 +235,8 @@ namespace UnityEngine
 		public string tag => m_gameObject.tag;
 
 		public T? GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component? GetComponent(Type type) => m_gameObject.GetComponent(type);
-		public bool TryGetComponent<T>(out T component) => m_gameObject.TryGetComponent(out component);
-		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T? GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T? GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 
 		internal void Wake()
 		{
@@ -323,7 +296,6 @@ namespace UnityEngine
 			set => SetParent(value, true);
 		}
 
-		public Transform root => m_parent == null ? this : m_parent.root;
 
 		public Vector3 position
 		{
@@ -336,8 +308,6 @@ namespace UnityEngine
 			get => localRotation;
 			set => localRotation = value;
 		}
-
-		public Vector3 forward => Vector3.forward;
 
 		public void SetParent(Transform? newParent) => SetParent(newParent, true);
 

@@ -220,13 +220,12 @@ public class ZNetScene : MonoBehaviour
 {
 	public static ZNetScene? instance;
 	public List<GameObject> m_prefabs = new();
-	public List<GameObject> m_nonNetViewPrefabs = new();
 	public Dictionary<int, GameObject> m_namedPrefabs = new();
 
 	public void Awake()
 	{
 		instance = this;
-		foreach (var prefab in m_prefabs.Concat(m_nonNetViewPrefabs))
+		foreach (var prefab in m_prefabs)
 			if (prefab) m_namedPrefabs[prefab.name.GetStableHashCode()] = prefab;
 	}
 
