@@ -76,7 +76,9 @@ namespace ServerSync
 
 		public bool IsAdmin { get; private set; }
 		public bool IsSourceOfTruth { get; private set; } = true;
-		public bool IsLocked => _lockingEntry != null && Convert.ToBoolean(_lockingEntry.BaseConfig.BoxedValue) && !IsSourceOfTruth && !IsAdmin;
+		public bool IsLocked => LockOn && !IsSourceOfTruth && !IsAdmin;
+
+		private bool LockOn => _lockingEntry != null && Convert.ToBoolean(_lockingEntry.BaseConfig.BoxedValue);
 
 		/// <summary>The session this instance syncs in; ZNet.instance when unset.</summary>
 		internal ZNet? Network;
@@ -156,8 +158,10 @@ namespace ServerSync
 				return;
 			}
 
-			peer.m_rpc.Invoke(ConfigRpc, Package(znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName())));
+			peer.m_rpc.Invoke(ConfigRpc, Package(IsAdminPeer(znet, peer)));
 		}
+
+		private static bool IsAdminPeer(ZNet znet, ZNetPeer peer) => znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName());
 
 		private static bool IsOlder(string version, string? minimum)
 		{
@@ -172,14 +176,23 @@ namespace ServerSync
 			pkg.Write(isAdmin);
 			var synced = _entries.Where(e => e.SynchronizedConfig).ToList();
 			pkg.Write(synced.Count);
-			foreach (var entry in synced)
-			{
-				pkg.Write(entry.BaseConfig.Definition.Section);
-				pkg.Write(entry.BaseConfig.Definition.Key);
-				pkg.Write(entry.BaseConfig.GetSerializedValue());
-			}
-
+			foreach (var entry in synced) WriteEntry(pkg, entry);
 			return pkg;
+		}
+
+		private static void WriteEntry(ZPackage pkg, OwnConfigEntryBase entry)
+		{
+			pkg.Write(entry.BaseConfig.Definition.Section);
+			pkg.Write(entry.BaseConfig.Definition.Key);
+			pkg.Write(entry.BaseConfig.GetSerializedValue());
+		}
+
+		/// <summary>Reads one entry's section, key and value: the synchronized entry it names, if any.</summary>
+		private OwnConfigEntryBase? ReadEntry(ZPackage pkg, out string value)
+		{
+			var definition = new ConfigDefinition(pkg.ReadString(), pkg.ReadString());
+			value = pkg.ReadString();
+			return _entries.FirstOrDefault(e => e.SynchronizedConfig && e.BaseConfig.Definition.Equals(definition));
 		}
 
 		private void OnServerConfig(ZPackage pkg)
@@ -191,9 +204,7 @@ namespace ServerSync
 			{
 				for (int i = 0; i < count; i++)
 				{
-					var definition = new ConfigDefinition(pkg.ReadString(), pkg.ReadString());
-					string value = pkg.ReadString();
-					var entry = _entries.FirstOrDefault(e => e.SynchronizedConfig && e.BaseConfig.Definition.Equals(definition));
+					var entry = ReadEntry(pkg, out string value);
 					if (entry == null) continue;
 					entry.LocalBaseValue ??= entry.BaseConfig.BoxedValue;
 					_serverValues[entry] = value;
@@ -241,7 +252,9 @@ namespace ServerSync
 			{
 				if (!IsLocked)
 				{
-					_serverRpc?.Invoke(ChangeRpc, Single(entry));
+					var change = new ZPackage();
+					WriteEntry(change, entry);
+					_serverRpc?.Invoke(ChangeRpc, change);
 					return;
 				}
 
@@ -255,26 +268,15 @@ namespace ServerSync
 			var znet = Network ?? ZNet.instance;
 			if (znet == null || !znet.IsServer()) return;
 			foreach (var peer in znet.GetPeers().Where(p => !p.m_server))
-				peer.m_rpc.Invoke(ConfigRpc, Package(znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName())));
-		}
-
-		private static ZPackage Single(OwnConfigEntryBase entry)
-		{
-			var pkg = new ZPackage();
-			pkg.Write(entry.BaseConfig.Definition.Section);
-			pkg.Write(entry.BaseConfig.Definition.Key);
-			pkg.Write(entry.BaseConfig.GetSerializedValue());
-			return pkg;
+				peer.m_rpc.Invoke(ConfigRpc, Package(IsAdminPeer(znet, peer)));
 		}
 
 		/// <summary>A client's change: taken from an admin, or from anyone while the configuration is unlocked.</summary>
 		private void OnClientChange(ZNet znet, ZNetPeer peer, ZPackage pkg)
 		{
-			var definition = new ConfigDefinition(pkg.ReadString(), pkg.ReadString());
-			string value = pkg.ReadString();
-			bool locked = _lockingEntry != null && Convert.ToBoolean(_lockingEntry.BaseConfig.BoxedValue);
-			if (locked && !znet.ListContainsId(znet.m_adminList, peer.m_socket.GetHostName())) return;
-			_entries.FirstOrDefault(e => e.SynchronizedConfig && e.BaseConfig.Definition.Equals(definition))?.BaseConfig.SetSerializedValue(value);
+			var entry = ReadEntry(pkg, out string value);
+			if (LockOn && !IsAdminPeer(znet, peer)) return;
+			entry?.BaseConfig.SetSerializedValue(value);
 		}
 
 		private void Apply(Action action)

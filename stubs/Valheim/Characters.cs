@@ -383,8 +383,10 @@ public class Humanoid : Character
 	public Inventory GetInventory() => m_inventory;
 	public ItemDrop.ItemData? GetRightItem() => m_rightItem;
 
-	public bool IsItemEquiped(ItemDrop.ItemData item) =>
-		new[] { m_rightItem, m_leftItem, m_chestItem, m_legItem, m_helmetItem, m_shoulderItem, m_utilityItem, m_trinketItem }.Contains(item);
+	private ItemDrop.ItemData?[] EquippedItems() =>
+		new[] { m_rightItem, m_leftItem, m_chestItem, m_legItem, m_helmetItem, m_shoulderItem, m_utilityItem, m_trinketItem };
+
+	public bool IsItemEquiped(ItemDrop.ItemData item) => EquippedItems().Contains(item);
 
 	/// <summary>Puts the item in its slot (by item type) and updates the equipment's status effects.</summary>
 	public bool EquipItem(ItemDrop.ItemData item, bool triggerEquipEffects = true)
@@ -436,7 +438,7 @@ public class Humanoid : Character
 	public void UpdateEquipmentStatusEffects()
 	{
 		var wanted = new HashSet<StatusEffect>();
-		foreach (var item in new[] { m_rightItem, m_leftItem, m_chestItem, m_legItem, m_helmetItem, m_shoulderItem, m_utilityItem, m_trinketItem })
+		foreach (var item in EquippedItems())
 			if (item?.m_shared.m_equipStatusEffect != null) wanted.Add(item.m_shared.m_equipStatusEffect);
 		foreach (var se in m_eqipmentStatusEffects.Where(se => !wanted.Contains(se)).ToList())
 		{
