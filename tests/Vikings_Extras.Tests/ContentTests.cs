@@ -142,12 +142,11 @@ public class ContentTests
 	public void SpritesComeFromTheBundle()
 	{
 		_ = Game.Plugin;
-		var warnings = new List<string>();
-		void Log(BepInEx.Logging.LogLevel level, string source, string message) => warnings.Add(message);
-		BepInEx.Logging.Logger.LogWritten += Log;
-		Assert.Equal("rain_proof_ico", VE_AssetLoader.GetSprite("rain_proof_ico")!.name);
-		Assert.Null(VE_AssetLoader.GetSprite("no_such_ico"));
-		BepInEx.Logging.Logger.LogWritten -= Log;
+		var warnings = Game.Logged(() =>
+		{
+			Assert.Equal("rain_proof_ico", VE_AssetLoader.GetSprite("rain_proof_ico")!.name);
+			Assert.Null(VE_AssetLoader.GetSprite("no_such_ico"));
+		});
 		Assert.Equal(new[] { "Sprite 'no_such_ico' not found in asset bundle 'rd_extras'." }, warnings);
 	}
 

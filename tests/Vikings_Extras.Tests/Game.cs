@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using BepInEx;
 using BepInEx.Bootstrap;
@@ -55,6 +56,26 @@ internal static class Game
 			UnityEngine.Object.Destroy(player.gameObject);
 		}
 	}
+
+	/// <summary>Runs the action, which may read the lines logged so far; returns all the lines logged meanwhile.</summary>
+	public static List<string> Logged(Action<List<string>> action)
+	{
+		var log = new List<string>();
+		void Log(BepInEx.Logging.LogLevel level, string source, string message) => log.Add(message);
+		BepInEx.Logging.Logger.LogWritten += Log;
+		try
+		{
+			action(log);
+		}
+		finally
+		{
+			BepInEx.Logging.Logger.LogWritten -= Log;
+		}
+
+		return log;
+	}
+
+	public static List<string> Logged(Action action) => Logged(_ => action());
 
 	/// <summary>Gives the player one of the item and equips it.</summary>
 	public static ItemDrop.ItemData Equip(Player player, string prefab)

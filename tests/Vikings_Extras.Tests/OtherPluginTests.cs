@@ -106,14 +106,11 @@ public class OtherPluginTests
 	public void BundleSoundsMoveToTheGameMixer()
 	{
 		_ = Game.Plugin;
-		var log = new List<string>();
-		void Log(BepInEx.Logging.LogLevel level, string source, string message) => log.Add(message);
 		var bow = ZNetScene.instance!.GetPrefab("sfx_bow_draw_rd_extras")!.GetComponent<AudioSource>()!;
 		var swing = ZNetScene.instance.GetPrefab("sfx_sword_swing_rd_extras")!.GetComponent<AudioSource>()!;
 		var placed = Object.Instantiate(bow.gameObject).GetComponent<AudioSource>()!;
 		var audio = new GameObject("_AudioMan").AddComponent<AudioMan>();
-		BepInEx.Logging.Logger.LogWritten += Log;
-		try
+		Game.Logged(log =>
 		{
 			Host.Step();
 			Assert.Empty(log);
@@ -133,17 +130,19 @@ public class OtherPluginTests
 			Host.Run(0.6f);
 			Assert.Equal(2, log.Count);
 			Assert.Same(next.FindMatchingGroups("Music")[0], bow.outputAudioMixerGroup);
+		});
 
-			var started = typeof(VE_AudioMixerFix).GetField("_started", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!;
-			started.SetValue(null, false);
-			Application.isBatchMode = true;
+		var started = typeof(VE_AudioMixerFix).GetField("_started", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!;
+		started.SetValue(null, false);
+		Application.isBatchMode = true;
+		try
+		{
 			VE_AudioMixerFix.Initialize(Game.Plugin);
 			Assert.False((bool)started.GetValue(null)!);
 		}
 		finally
 		{
 			Application.isBatchMode = false;
-			BepInEx.Logging.Logger.LogWritten -= Log;
 		}
 	}
 }

@@ -125,6 +125,15 @@ public class RepairTests
 		});
 	}
 
+	/// <summary>The player, wearing worn gear, drinks one of two potions.</summary>
+	private static ItemDrop.ItemData UsedPotion(Player player)
+	{
+		Worn(player, true, 10f);
+		var potion = Potion(player);
+		Assert.True(player.ConsumeItem(player.GetInventory(), potion));
+		return potion;
+	}
+
 	private static string Stamp(double secondsFromNow) =>
 		(DateTime.UtcNow.Ticks / (double)TimeSpan.TicksPerSecond + secondsFromNow).ToString("R", CultureInfo.InvariantCulture);
 
@@ -134,9 +143,7 @@ public class RepairTests
 		Game.WithPlayer(player =>
 		{
 			player.m_playerID = 1003;
-			Worn(player, true, 10f);
-			var potion = Potion(player);
-			Assert.True(player.ConsumeItem(player.GetInventory(), potion));
+			var potion = UsedPotion(player);
 			Worn(player, true, 10f);
 			Assert.False(player.CanConsumeItem(potion));
 			Assert.False(player.ConsumeItem(player.GetInventory(), potion));
@@ -169,9 +176,7 @@ public class RepairTests
 		Game.WithPlayer(player =>
 		{
 			player.m_playerID = 0;
-			Worn(player, true, 10f);
-			var potion = Potion(player);
-			Assert.True(player.ConsumeItem(player.GetInventory(), potion));
+			var potion = UsedPotion(player);
 			Assert.False(player.m_customData.ContainsKey(LastUse));
 			Assert.True(player.CanConsumeItem(potion));
 		});

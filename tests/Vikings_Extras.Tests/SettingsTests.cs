@@ -113,45 +113,26 @@ public class SettingsTests
 	public void OlderClientsAreRefused()
 	{
 		_ = Game.Plugin;
-		var warnings = new List<string>();
-		void Log(BepInEx.Logging.LogLevel level, string source, string message) => warnings.Add(message);
-		BepInEx.Logging.Logger.LogWritten += Log;
-		try
+		var warnings = Game.Logged(() =>
 		{
 			using var client = new Client("76561198000000003", "1.0.0");
 			Assert.Empty(client.Net.GetPeers());
 			Assert.DoesNotContain(ZNet.instance!.GetPeers(), p => p.m_uid == client.Net.GetUID());
 			Assert.Equal((false, false), (client.Lock.Value, client.Leaderboard.Value));
-		}
-		finally
-		{
-			BepInEx.Logging.Logger.LogWritten -= Log;
-		}
+		});
 
 		Assert.Contains(warnings, w => w.Contains("Vikings_Extras") && w.Contains("1.0.0") && w.Contains("1.5.6"));
 	}
 
-	private static List<string> StepWhileLogging(float seconds)
+	private static List<string> StepWhileLogging(float seconds) => Game.Logged(() =>
 	{
-		var log = new List<string>();
-		void Log(BepInEx.Logging.LogLevel level, string source, string message) => log.Add(message);
-		BepInEx.Logging.Logger.LogWritten += Log;
-		try
+		var watch = Stopwatch.StartNew();
+		while (watch.Elapsed.TotalSeconds < seconds)
 		{
-			var watch = Stopwatch.StartNew();
-			while (watch.Elapsed.TotalSeconds < seconds)
-			{
-				Host.Step();
-				Thread.Sleep(20);
-			}
+			Host.Step();
+			Thread.Sleep(20);
 		}
-		finally
-		{
-			BepInEx.Logging.Logger.LogWritten -= Log;
-		}
-
-		return log;
-	}
+	});
 
 	private static void Edit(string path, string from, string to) => File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
 

@@ -164,12 +164,13 @@ public class StatusEffectTests
 		return troll.GetComponent<Character>()!;
 	}
 
-	private static void SeedForProc(float chance)
+	/// <summary>Seeds the engine's random numbers so that the next roll against the chance procs, or not.</summary>
+	private static void SeedForProc(float chance, bool proc = true)
 	{
 		for (int seed = 0;; seed++)
 		{
 			UnityEngine.Random.InitState(seed);
-			if (UnityEngine.Random.value > chance) continue;
+			if (UnityEngine.Random.value <= chance != proc) continue;
 			UnityEngine.Random.InitState(seed);
 			return;
 		}
@@ -223,14 +224,7 @@ public class StatusEffectTests
 			troll.m_nview.InvokeRPC("RPC_Damage", new HitData { m_damage = { m_slash = 10f } });
 			Assert.False(troll.GetSEMan().HaveStatusEffect(dot));
 
-			for (int seed = 0;; seed++)
-			{
-				UnityEngine.Random.InitState(seed);
-				if (UnityEngine.Random.value <= 0.10f) continue;
-				UnityEngine.Random.InitState(seed);
-				break;
-			}
-
+			SeedForProc(0.10f, proc: false);
 			troll.Damage(Hit(player));
 			Assert.False(troll.GetSEMan().HaveStatusEffect(dot));
 			UnityEngine.Object.Destroy(troll.gameObject);

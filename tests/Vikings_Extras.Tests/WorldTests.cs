@@ -118,17 +118,17 @@ public class WorldTests
 		var scene = ZNetScene.instance!;
 		scene.m_prefabs.Add(wolf.gameObject);
 		scene.m_prefabs.Add(fenring);
-		var warnings = new List<string>();
-		void Log(BepInEx.Logging.LogLevel level, string source, string message) => warnings.Add(message);
-		BepInEx.Logging.Logger.LogWritten += Log;
+		List<string> warnings;
 		try
 		{
-			scene.Awake();
-			scene.Awake();
+			warnings = Game.Logged(() =>
+			{
+				scene.Awake();
+				scene.Awake();
+			});
 		}
 		finally
 		{
-			BepInEx.Logging.Logger.LogWritten -= Log;
 			scene.m_prefabs.Remove(wolf.gameObject);
 			scene.m_prefabs.Remove(fenring);
 		}
