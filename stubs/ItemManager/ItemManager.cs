@@ -221,9 +221,9 @@ namespace ItemManager
 		{
 			var requirements = new Dictionary<string, Piece.Requirement>();
 			foreach (var (name, amount, _, recover) in RequiredItems.Requirements)
-				Requirement(db, requirements, name)?.Let(r => (r.m_amount, r.m_recover) = (amount, recover));
+				if (Requirement(db, requirements, name) is { } requirement) (requirement.m_amount, requirement.m_recover) = (amount, recover);
 			foreach (var (name, amount, _, _) in RequiredUpgradeItems.Requirements)
-				Requirement(db, requirements, name)?.Let(r => r.m_amountPerLevel = amount);
+				if (Requirement(db, requirements, name) is { } requirement) requirement.m_amountPerLevel = amount;
 			return requirements.Values.ToArray();
 		}
 
@@ -245,14 +245,7 @@ namespace ItemManager
 		{
 			var prefab = ZNetScene.instance?.GetPrefab(prefabName);
 			if (prefab != null) return prefab.GetComponent<CraftingStation>();
-			return Resources.FindObjectsOfTypeAll<CraftingStation>().FirstOrDefault(s => s.gameObject.IsPrefab() && s.gameObject.name == prefabName);
+			return Resources.FindObjectsOfTypeAll<CraftingStation>().FirstOrDefault(s => !s.gameObject.activeInHierarchy && s.gameObject.name == prefabName);
 		}
-	}
-
-	internal static class Extensions
-	{
-		internal static void Let<T>(this T value, Action<T> action) => action(value);
-
-		internal static bool IsPrefab(this GameObject go) => !go.activeInHierarchy;
 	}
 }

@@ -165,9 +165,11 @@ namespace UnityEngine
 			return prefab;
 		}
 
+		private static readonly Lazy<Dictionary<string, Type>> s_assetTypes = new(() =>
+			typeof(Object).Assembly.GetTypes().Where(t => typeof(Object).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First()));
+
 		private static Type ResolveType(string typeName) =>
-			typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Object).IsAssignableFrom(t))
-			?? throw new InvalidDataException($"Unknown asset type '{typeName}'.");
+			s_assetTypes.Value.TryGetValue(typeName, out var type) ? type : throw new InvalidDataException($"Unknown asset type '{typeName}'.");
 
 		public T? LoadAsset<T>(string name) where T : Object => LoadAllAssets<T>().FirstOrDefault(a => a.name == name);
 
