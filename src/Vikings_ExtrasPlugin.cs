@@ -48,7 +48,7 @@ namespace Vikings_Extras
 
 		private static bool IsMarketplaceLoaded()
 		{
-			try { return BepInEx.Bootstrap.Chainloader.PluginInfos.ContainsKey("org.bepinex.plugins.marketplace"); }
+			try { return BepInEx.Bootstrap.Chainloader.PluginInfos.ContainsKey("MarketplaceAndServerNPCs"); }
 			catch { return false; }
 		}
 

@@ -10,7 +10,7 @@ namespace Marketplace
 	[BepInPlugin(GUID, "Marketplace", "9.0.0")]
 	public class MarketplacePlugin : BaseUnityPlugin
 	{
-		public const string GUID = "org.bepinex.plugins.marketplace";
+		public const string GUID = "MarketplaceAndServerNPCs";
 	}
 }
 
