@@ -60,7 +60,7 @@ namespace ServerSync
 	/// Sends the server's synchronized entries to each client that connects, with whether that
 	/// client is an admin. A client keeps its own values aside while connected and gets them back
 	/// when it disconnects. With the locking entry on, a non-admin client's synchronized entries are
-	/// read-only. A client older than MinimumRequiredVersion is dropped.
+	/// read-only. A client older than MinimumRequiredVersion, or one that requires a newer server, is dropped.
 	/// </summary>
 	[PublicAPI]
 	internal class ConfigSync
@@ -78,7 +78,10 @@ namespace ServerSync
 		public bool IsSourceOfTruth { get; private set; } = true;
 		public bool IsLocked => LockOn && !IsSourceOfTruth && !IsAdmin;
 
-		private bool LockOn => _lockingEntry != null && Convert.ToBoolean(_lockingEntry.BaseConfig.BoxedValue);
+		/// <summary>The locking entry's value: on a client, the server's.</summary>
+		private bool LockOn => _lockingEntry != null && Convert.ToBoolean(!IsSourceOfTruth && _serverValues.TryGetValue(_lockingEntry, out string? server)
+			? server
+			: _lockingEntry.BaseConfig.BoxedValue);
 
 		/// <summary>The session this instance syncs in; ZNet.instance when unset.</summary>
 		internal ZNet? Network;
@@ -95,16 +98,27 @@ namespace ServerSync
 			Instances.Add(this);
 		}
 
-		static ConfigSync()
+		private static IEnumerable<ConfigSync> InstancesOf(ZNet znet) => Instances.Where(s => (s.Network ?? ZNet.instance) == znet);
+
+		[HarmonyPatch(typeof(ZNet), nameof(ZNet.OnNewConnection))]
+		private static class RegisterRpcPatch
 		{
-			ZNet.OnNewConnection += (znet, peer) =>
+			[UsedImplicitly]
+			private static void Postfix(ZNet __instance, ZNetPeer peer)
 			{
-				foreach (var sync in Instances.Where(s => (s.Network ?? ZNet.instance) == znet)) sync.OnNewConnection(znet, peer);
-			};
-			ZNet.OnDisconnectedFromServer += znet =>
+				foreach (var sync in InstancesOf(__instance)) sync.OnNewConnection(__instance, peer);
+			}
+		}
+
+		/// <summary>The game shuts its ZNet down when a session ends, a client leaving its server among them.</summary>
+		[HarmonyPatch(typeof(ZNet), nameof(ZNet.Shutdown))]
+		private static class ResetOnShutdownPatch
+		{
+			[UsedImplicitly]
+			private static void Postfix(ZNet __instance)
 			{
-				foreach (var sync in Instances.Where(s => (s.Network ?? ZNet.instance) == znet)) sync.OnDisconnected();
-			};
+				foreach (var sync in InstancesOf(__instance)) sync.OnDisconnected();
+			}
 		}
 
 		private string ConfigRpc => Name + " ConfigSync";
@@ -150,10 +164,13 @@ namespace ServerSync
 		private void OnClientVersion(ZNet znet, ZNetPeer peer, ZPackage pkg)
 		{
 			string clientVersion = pkg.ReadString();
-			if (IsOlder(clientVersion, MinimumRequiredVersion))
+			string clientMinimum = pkg.ReadString();
+			string? refusal = IsOlder(clientVersion, MinimumRequiredVersion)
+				? $"{DisplayName ?? Name} {clientVersion} is older than the required version {MinimumRequiredVersion}"
+				: IsOlder(CurrentVersion ?? "", clientMinimum) ? $"it requires {DisplayName ?? Name} {clientMinimum}, newer than the server's {CurrentVersion}" : null;
+			if (refusal != null)
 			{
-				BepInEx.Logging.Logger.CreateLogSource("ServerSync").LogWarning(
-					$"Disconnecting {peer.m_socket.GetHostName()}: {DisplayName ?? Name} {clientVersion} is older than the required version {MinimumRequiredVersion}.");
+				BepInEx.Logging.Logger.CreateLogSource("ServerSync").LogWarning($"Disconnecting {peer.m_socket.GetHostName()}: {refusal}.");
 				znet.Disconnect(peer);
 				return;
 			}
@@ -279,9 +296,12 @@ namespace ServerSync
 			entry?.BaseConfig.SetSerializedValue(value);
 		}
 
+		/// <summary>Runs a change that is not the user's: it is neither handled as a local change nor saved to the file.</summary>
 		private void Apply(Action action)
 		{
 			_applying = true;
+			var saving = _entries.Select(e => e.BaseConfig.ConfigFile).Distinct().ToDictionary(f => f, f => f.SaveOnConfigSet);
+			foreach (var file in saving.Keys) file.SaveOnConfigSet = false;
 			try
 			{
 				action();
@@ -289,6 +309,7 @@ namespace ServerSync
 			finally
 			{
 				_applying = false;
+				foreach (var file in saving) file.Key.SaveOnConfigSet = file.Value;
 			}
 		}
 	}

@@ -117,12 +117,6 @@ public class ZNet : MonoBehaviour
 	/// <summary>Set on a client by the server when it joins: whether this client is on the server's admin list.</summary>
 	public bool m_localIsAdmin;
 
-	/// <summary>Raised for each new peer, on either side (the ZNet it joined), before it is handed to the game.</summary>
-	public static event Action<ZNet, ZNetPeer>? OnNewConnection;
-
-	/// <summary>Raised on a client (its ZNet) when its connection to the server ends.</summary>
-	public static event Action<ZNet>? OnDisconnectedFromServer;
-
 	public virtual void Awake() => instance = this;
 
 	public void OnDestroy()
@@ -154,11 +148,19 @@ public class ZNet : MonoBehaviour
 		var toServer = new ZNetPeer(new ZLoopbackSocket(server.m_hostName), true) { m_uid = server.m_uid };
 		toClient.m_rpc.m_other = toServer.m_rpc;
 		toServer.m_rpc.m_other = toClient.m_rpc;
-		server.m_peers.Add(toClient);
-		client.m_peers.Add(toServer);
 		client.m_localIsAdmin = server.m_adminList.Contains(client.m_hostName);
-		OnNewConnection?.Invoke(server, toClient);
-		OnNewConnection?.Invoke(client, toServer);
+		server.OnNewConnection(toClient);
+		client.OnNewConnection(toServer);
+	}
+
+	/// <summary>A new peer, on either side: it joins this session's peers.</summary>
+	public void OnNewConnection(ZNetPeer peer) => m_peers.Add(peer);
+
+	/// <summary>Ends the session: every connection left is closed.</summary>
+	public void Shutdown()
+	{
+		m_localIsAdmin = false;
+		foreach (var peer in GetPeers()) Disconnect(peer);
 	}
 
 	/// <summary>Ends the connection of a peer, on both sides.</summary>
@@ -169,16 +171,10 @@ public class ZNet : MonoBehaviour
 		foreach (var other in znet.m_peers.Where(p => p.m_rpc == peer.m_rpc.m_other).ToList())
 		{
 			znet.RemovePeer(other);
-			if (!other.m_server) continue;
-			znet.m_localIsAdmin = false;
-			OnDisconnectedFromServer?.Invoke(znet);
+			if (other.m_server) znet.Shutdown();
 		}
 
-		if (peer.m_server)
-		{
-			m_localIsAdmin = false;
-			OnDisconnectedFromServer?.Invoke(this);
-		}
+		if (peer.m_server) Shutdown();
 	}
 
 	private void RemovePeer(ZNetPeer peer)

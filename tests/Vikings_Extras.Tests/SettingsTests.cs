@@ -77,8 +77,12 @@ public class SettingsTests
 				Assert.Equal(false, client.LeaderboardSynced.LocalBaseValue);
 				Assert.False(client.Sync.IsAdmin);
 				Assert.True(ReadOnly(client.Leaderboard));
+				string file = File.ReadAllText(client.File.ConfigFilePath);
+				Assert.Contains("LockConfiguration = false", file);
+				Assert.Contains("MarketplaceLeaderboard = false", file);
+				client.Lock.Value = false;
 				client.Leaderboard.Value = false;
-				Assert.True(client.Leaderboard.Value);
+				Assert.Equal((true, true), (client.Lock.Value, client.Leaderboard.Value));
 
 				Vikings_ExtrasPlugin.ConfigSync = client.Sync;
 				Assert.False(Vikings_ExtrasPlugin.IsLocalPlayerAdmin());
@@ -113,15 +117,18 @@ public class SettingsTests
 	public void OlderClientsAreRefused()
 	{
 		_ = Game.Plugin;
-		var warnings = Game.Logged(() =>
+		foreach (string version in new[] { "1.0.0", "1.6.0" })
 		{
-			using var client = new Client("76561198000000003", "1.0.0");
-			Assert.Empty(client.Net.GetPeers());
-			Assert.DoesNotContain(ZNet.instance!.GetPeers(), p => p.m_uid == client.Net.GetUID());
-			Assert.Equal((false, false), (client.Lock.Value, client.Leaderboard.Value));
-		});
+			var warnings = Game.Logged(() =>
+			{
+				using var client = new Client("76561198000000003", version);
+				Assert.Empty(client.Net.GetPeers());
+				Assert.DoesNotContain(ZNet.instance!.GetPeers(), p => p.m_uid == client.Net.GetUID());
+				Assert.Equal((false, false), (client.Lock.Value, client.Leaderboard.Value));
+			});
 
-		Assert.Contains(warnings, w => w.Contains("Vikings_Extras") && w.Contains("1.0.0") && w.Contains("1.5.6"));
+			Assert.Contains(warnings, w => w.Contains("Vikings_Extras") && w.Contains(version) && w.Contains("1.5.6"));
+		}
 	}
 
 	private static List<string> StepWhileLogging(float seconds) => Game.Logged(() =>
