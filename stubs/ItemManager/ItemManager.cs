@@ -68,7 +68,7 @@ namespace ItemManager
 		public LocalizeKey Portuguese_Brazilian(string text) => Translations.Add(m_key, "Portuguese_Brazilian", text, this);
 	}
 
-	/// <summary>Words added to the game's Localization whenever their language is the selected one.</summary>
+	/// <summary>Words added to the game's Localization whenever a language is selected: its own, English where it has none.</summary>
 	internal static class Translations
 	{
 		private static readonly Dictionary<string, Dictionary<string, string>> s_words = new();
@@ -89,8 +89,9 @@ namespace ItemManager
 		private static void Apply()
 		{
 			var localization = Localization.instance;
-			if (s_words.TryGetValue(localization.GetSelectedLanguage(), out var words))
-				foreach (var word in words) localization.AddWord(word.Key, word.Value);
+			foreach (string language in new[] { "English", localization.GetSelectedLanguage() })
+				if (s_words.TryGetValue(language, out var words))
+					foreach (var word in words) localization.AddWord(word.Key, word.Value);
 		}
 	}
 

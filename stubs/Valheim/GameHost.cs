@@ -1,6 +1,6 @@
 // Stand-in for the game's own startup (Valheim): the vanilla content from vanilla.txt, a session
 // (ZNet as server or client, ZNetScene and ObjectDB with that content, the environment and the
-// HUD) and a player entering the world.
+// HUD, and the main camera unless it is a dedicated server) and a player entering the world.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +59,8 @@ public static class GameHost
 
 	/// <summary>
 	/// Starts a session: ZNet (server or client), ZNetScene and ObjectDB with the vanilla content,
-	/// the environment (a clear and a rainy one), the crafting GUI and the HUD, woken in that order.
+	/// the environment (a clear and a rainy one), the crafting GUI and the HUD, woken in that order;
+	/// unless it is a dedicated server, the main camera of the player who plays in it.
 	/// </summary>
 	public static GameObject StartSession(bool server, bool dedicated = true, string hostName = "0")
 	{
@@ -91,9 +92,13 @@ public static class GameHost
 		main.AddComponent<InventoryGui>();
 		main.AddComponent<MessageHud>();
 		main.AddComponent<Hud>();
+		if (!znet.m_dedicated) AddMainCamera().transform.SetParent(main.transform);
 		main.SetActive(true);
 		return main;
 	}
+
+	/// <summary>The camera a player sees the world through: a session with a player has one.</summary>
+	private static Camera AddMainCamera() => new GameObject("Main Camera").AddComponent<Camera>();
 
 	/// <summary>A player entering the world at the position: the local player, spawned.</summary>
 	public static Player SpawnPlayer(long playerId, Vector3 position)
@@ -107,6 +112,7 @@ public static class GameHost
 		player.m_playerID = playerId;
 		go.SetActive(true);
 		player.SetLocalPlayer();
+		if (Camera.main == null) AddMainCamera();
 		player.OnSpawned(true);
 		return player;
 	}

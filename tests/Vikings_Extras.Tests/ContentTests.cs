@@ -108,6 +108,8 @@ public class ContentTests
 			localization.SetLanguage("Portuguese_Brazilian");
 			Assert.Equal("<color=#8A0303>Vorath, a Lâmina Faminta</color>", localization.Localize(shared.m_name));
 			Assert.StartsWith("Dotada de consciência própria.", localization.Localize(shared.m_description));
+			localization.SetLanguage("Swedish");
+			Assert.Equal("<color=#8A0303>Vorath, the Ravenous Blade</color>", localization.Localize(shared.m_name));
 		}
 		finally
 		{

@@ -45,7 +45,6 @@ public class WorldTests
 		_ = Game.Plugin;
 		var env = EnvMan.instance!;
 		env.SetForceEnvironment("Rain");
-		var camera = new GameObject("Main Camera").AddComponent<Camera>();
 		var totem = Place("RD_totem_mist", new Vector3(40, 0, 0)).GetComponent<Fireplace>()!;
 		float baseFog = env.GetCurrentEnvironment()!.m_fogDensityDay;
 		float Rain() => env.m_clouds!.material!.GetFloat(EnvMan.s_rain);
@@ -94,7 +93,6 @@ public class WorldTests
 		finally
 		{
 			env.SetForceEnvironment("Clear");
-			UnityEngine.Object.Destroy(camera.gameObject);
 			UnityEngine.Object.Destroy(totem.gameObject);
 		}
 	}
@@ -111,10 +109,10 @@ public class WorldTests
 		Assert.Equal(0.05f, Drop("Greydwarf", "RD_soul_monster").m_chance);
 		Assert.Equal(0.15f, Drop("Greydwarf", "AncientSeed").m_chance);
 
-		var wolf = new GameObject("Wolf").AddComponent<CharacterDrop>();
+		var wolf = new GameObject("RDB_graywolf").AddComponent<CharacterDrop>();
 		var old = new CharacterDrop.Drop { m_prefab = Game.DB.GetItemPrefab("RD_soul_monster"), m_amountMin = 5, m_amountMax = 9, m_chance = 0.9f };
 		wolf.m_drops.Add(old);
-		var fenring = new GameObject("Fenring");
+		var fenring = new GameObject("RDB_fox");
 		var scene = ZNetScene.instance!;
 		scene.m_prefabs.Add(wolf.gameObject);
 		scene.m_prefabs.Add(fenring);
