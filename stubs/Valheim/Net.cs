@@ -58,7 +58,6 @@ public interface ISocket
 public sealed class ZLoopbackSocket : ISocket
 {
 	private readonly string m_hostName;
-	internal ZRpc? m_remote;
 	internal bool m_connected = true;
 
 	public ZLoopbackSocket(string hostName) => m_hostName = hostName;
