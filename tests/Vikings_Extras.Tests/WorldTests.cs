@@ -50,6 +50,8 @@ public class WorldTests
 		float Rain() => env.m_clouds!.material!.GetFloat(EnvMan.s_rain);
 		try
 		{
+			// A frame with no player clears what an earlier player's frames left.
+			Host.Step();
 			Game.WithPlayer(player =>
 			{
 				Host.Run(0.3f);
