@@ -232,8 +232,10 @@ namespace ServerSync
 			UpdateReadOnly();
 		}
 
+		/// <summary>Back to the client's own values; a client that held the server's saves them to its files once.</summary>
 		private void OnDisconnected()
 		{
+			bool heldServerValues = !IsSourceOfTruth;
 			_serverRpc = null;
 			IsSourceOfTruth = true;
 			IsAdmin = false;
@@ -247,6 +249,8 @@ namespace ServerSync
 				}
 			});
 
+			if (heldServerValues)
+				foreach (var file in Files.Where(f => f.SaveOnConfigSet)) file.Save();
 			UpdateReadOnly();
 		}
 
@@ -296,11 +300,13 @@ namespace ServerSync
 			entry?.BaseConfig.SetSerializedValue(value);
 		}
 
+		private IEnumerable<ConfigFile> Files => _entries.Select(e => e.BaseConfig.ConfigFile).Distinct();
+
 		/// <summary>Runs a change that is not the user's: it is neither handled as a local change nor saved to the file.</summary>
 		private void Apply(Action action)
 		{
 			_applying = true;
-			var saving = _entries.Select(e => e.BaseConfig.ConfigFile).Distinct().ToDictionary(f => f, f => f.SaveOnConfigSet);
+			var saving = Files.ToDictionary(f => f, f => f.SaveOnConfigSet);
 			foreach (var file in saving.Keys) file.SaveOnConfigSet = false;
 			try
 			{

@@ -103,6 +103,8 @@ public class SettingsTests
 				admin.Leaderboard.Value = false;
 				Assert.False(admin.Leaderboard.Value);
 				Assert.False(Vikings_ExtrasPlugin.CE_ExcludeAdminsFromMarketplaceLeaderboard.Value);
+				admin.Net.Disconnect(admin.Net.GetServerPeer()!);
+				Assert.Contains("LockConfiguration = false", File.ReadAllText(admin.File.ConfigFilePath));
 			}
 		}
 		finally
