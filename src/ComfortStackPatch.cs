@@ -8,9 +8,8 @@ namespace Vikings_Extras;
 
 /// <summary>
 /// Replaces the rest comfort calculation. Pieces listed here add comfort only once per prefab,
-/// however many are placed.
+/// however many are placed. Not applied: ComfortStack_Patches replaces the same calculation.
 /// </summary>
-[HarmonyPatch]
 internal static class ComfortStackPatch
 {
     private static readonly HashSet<string> UniqueComfortPrefabs = new HashSet<string>(StringComparer.Ordinal)
@@ -171,7 +170,11 @@ internal static class ComfortStackPatch
                     // Regra de dedupe entre pecas iguais vizinhas:
                     if (i > 0)
                     {
-                        Piece prev = nearbyComfortPieces[i - 1];
+                        // The last ordinary piece before this one, past any unique pieces between.
+                        int j = i - 1;
+                        while (j > 0 && IsUniqueComfortPiece(nearbyComfortPieces[j]))
+                            j--;
+                        Piece prev = nearbyComfortPieces[j];
                         if (prev != null)
                         {
                             bool prevUnique = IsUniqueComfortPiece(prev);

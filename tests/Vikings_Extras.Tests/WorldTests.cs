@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HarmonyLib;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,17 @@ public class WorldTests
 		Assert.Equal(7, SE_Rested.CalculateComfortLevel(true, Vector3.zero));
 		Assert.Equal(1, SE_Rested.CalculateComfortLevel(false, Vector3.zero));
 		foreach (var piece in pieces) UnityEngine.Object.Destroy(piece.gameObject);
+
+		// A decorative piece in a group, sorted between two chairs, lets only the best chair count.
+		pieces = new[]
+		{
+			Comfort("chair", 3, Piece.ComfortGroup.Chair, "$piece_throne"), Comfort("RD_amo", 2, Piece.ComfortGroup.Chair),
+			Comfort("chair", 1, Piece.ComfortGroup.Chair, "$piece_chair")
+		};
+		Assert.Equal(7, SE_Rested.CalculateComfortLevel(true, Vector3.zero));
+		foreach (var piece in pieces) UnityEngine.Object.Destroy(piece.gameObject);
+		// One prefix alone replaces the calculation.
+		Assert.Single(Harmony.GetPatchInfo(AccessTools.Method(typeof(SE_Rested), nameof(SE_Rested.CalculateComfortLevel)))!.Prefixes);
 	}
 
 	[Fact]
