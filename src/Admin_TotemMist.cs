@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Vikings_Extras
 {
-    public static class Admin_otemMist
+    public static class Admin_TotemMist
     {
         public static void RegisterTotemMist()
         {
