@@ -132,7 +132,7 @@ internal static class ComfortStackPatch
 
                 List<Piece> nearbyComfortPieces = GetNearbyComfortPiecesCompat(position);
 
-                nearbyComfortPieces.Sort(new Comparison<Piece>(PieceComfortSortCompat));
+                nearbyComfortPieces.Sort(PieceComfortSortCompat);
 
                 var uniqueCounted = new HashSet<string>(StringComparer.Ordinal);
 

@@ -62,34 +62,32 @@ internal static class SE_DoubleJump
 
     private static bool TryDoSecondJump(Player player)
     {
-        Character ch = player;
-
-        if (ch.IsDead() || ch.InAttack() || ch.IsEncumbered() || ch.InDodge() || ch.IsKnockedBack() || ch.IsStaggering())
+        if (player.IsDead() || player.InAttack() || player.IsEncumbered() || player.InDodge() || player.IsKnockedBack() || player.IsStaggering())
             return false;
 
         bool tired = false;
-        float stamina = ch.m_jumpStaminaUsage;
+        float stamina = player.m_jumpStaminaUsage;
         // Lack of stamina does not cancel the jump; it only weakens it through the tired factor.
-        if (!ch.HaveStamina(stamina))
+        if (!player.HaveStamina(stamina))
         {
             Hud.instance?.StaminaBarEmptyFlash();
             tired = true;
         }
 
-        float speedFactor = ch.m_speed;
-        ch.m_seman?.ApplyStatusEffectSpeedMods(ref speedFactor, ch.m_currentVel);
+        float speedFactor = player.m_speed;
+        player.m_seman?.ApplyStatusEffectSpeedMods(ref speedFactor, player.m_currentVel);
         if (speedFactor <= 0f) tired = true;
 
         float multiplier = 0f;
-        Skills skills = ch.GetSkills();
+        Skills skills = player.GetSkills();
         if (skills != null)
         {
             multiplier = skills.GetSkillFactor(Skills.SkillType.Jump);
             if (!tired)
-                ch.RaiseSkill(Skills.SkillType.Jump);
+                player.RaiseSkill(Skills.SkillType.Jump);
         }
 
-        Rigidbody? rigid = ch.m_body;
+        Rigidbody? rigid = player.m_body;
         if (rigid == null) return false;
 
         Vector3 velocity = rigid.linearVelocity;
@@ -98,7 +96,7 @@ internal static class SE_DoubleJump
         // Skill scales the force by up to 40%; at a skill factor of 0.5, jumpUp = m_jumpForce ×
         // 1.2.
         float skillFactor = 1f + multiplier * 0.4f;
-        float jumpUp = ch.m_jumpForce * skillFactor;
+        float jumpUp = player.m_jumpForce * skillFactor;
         float upSpeed = Vector3.Dot(up, velocity);
 
         // Vertical speed is raised to jumpUp rather than added on top, so a falling player is not
@@ -106,18 +104,18 @@ internal static class SE_DoubleJump
         if (upSpeed < jumpUp)
             velocity += up * (jumpUp - upSpeed);
 
-        float jumpForward = ch.m_jumpForceForward * skillFactor;
-        velocity += ch.m_moveDir * jumpForward;
+        float jumpForward = player.m_jumpForceForward * skillFactor;
+        velocity += player.m_moveDir * jumpForward;
 
         if (tired)
-            velocity *= ch.m_jumpForceTiredFactor;
+            velocity *= player.m_jumpForceTiredFactor;
 
-        ch.m_seman?.ApplyStatusEffectJumpMods(ref velocity);
+        player.m_seman?.ApplyStatusEffectJumpMods(ref velocity);
         // The jump is refused when no velocity component is positive after modifiers.
         if (velocity.x <= 0f && velocity.y <= 0f && velocity.z <= 0f)
             return false;
 
-        ch.ForceJump(velocity, true);
+        player.ForceJump(velocity, true);
 
         return true;
     }
