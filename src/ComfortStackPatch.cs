@@ -124,11 +124,11 @@ internal static class ComfortStackPatch
         try
         {
             // Base comfort is 1, and being in shelter adds 1 more.
-            int num = 1;
+            int comfort = 1;
 
             if (inShelter)
             {
-                num++;
+                comfort++;
 
                 List<Piece> nearbyComfortPieces = GetNearbyComfortPiecesCompat(position);
 
@@ -197,12 +197,12 @@ internal static class ComfortStackPatch
 
                     // Example: in shelter with one bed of 2 and one unique trophy of 1, the result
                     // is 1 + 1 + 2 + 1 = 5.
-                    num += piece.GetComfort();
+                    comfort += piece.GetComfort();
                     i++;
                 }
             }
 
-            __result = num;
+            __result = comfort;
             return false; // impede o original no Valheim mais novo
         }
         catch

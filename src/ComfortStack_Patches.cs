@@ -41,10 +41,10 @@ namespace Vikings_Extras
             {
                 // Base comfort is 1, plus 1 for being in shelter. Nearby pieces are only counted
                 // when sheltered.
-                int num = 1;
+                int comfort = 1;
                 if (inShelter)
                 {
-                    num++;
+                    comfort++;
                     List<Piece> pieces = SE_Rested.GetNearbyComfortPieces(position);
                     // The sort runs first so that, within each comfort group, the piece that wins
                     // is the one the game's sort puts first. The order of the checks below depends
@@ -79,10 +79,10 @@ namespace Vikings_Extras
                             usedPieceNames.Add(piece.m_name);
                         }
 
-                        num += piece.GetComfort();
+                        comfort += piece.GetComfort();
                     }
                 }
-                __result = num;
+                __result = comfort;
                 return false;
             }
             catch (Exception ex)

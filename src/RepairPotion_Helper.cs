@@ -142,7 +142,7 @@ namespace Vikings_Extras
                 return false;
             }
 
-            if (!TryGetLastUseTime(player, playerId, out double lastUploadUtc))
+            if (!TryGetLastUseTime(player, playerId, out double lastUseUtc))
             {
                 return false;
             }
@@ -152,11 +152,11 @@ namespace Vikings_Extras
             // Anti-cheat: if the stored timestamp is in the future (client clock tampered
             // or the stored value is bogus), only trust it within a small drift tolerance.
             // Beyond that, treat the entry as invalid and clear it.
-            if (now < lastUploadUtc)
+            if (now < lastUseUtc)
             {
                 // Only gaps of 300–3600 s reach this clear. Gaps over 3600 s were already rejected
                 // by IsValidStoredTimestamp.
-                double drift = lastUploadUtc - now;
+                double drift = lastUseUtc - now;
                 if (drift > MaxFutureDriftSeconds)
                 {
                     ClearCooldown(player, playerId);
@@ -164,10 +164,10 @@ namespace Vikings_Extras
                 }
 
                 // Small drift: assume last use was "now".
-                now = lastUploadUtc;
+                now = lastUseUtc;
             }
 
-            double elapsed = now - lastUploadUtc;
+            double elapsed = now - lastUseUtc;
             if (elapsed >= CooldownSeconds)
             {
                 // Cooldown already expired: make sure we also wipe the persisted value

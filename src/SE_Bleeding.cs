@@ -257,9 +257,9 @@ internal static class SE_Bleeding
         // duplicates.
         if (objectDb.GetStatusEffect(BleedingDotHash) != null) return;
 
-        GameObject? bundle = PrefabManager.RegisterAssetBundle("rd_extras", "assets")
+        GameObject? vfxPrefab = PrefabManager.RegisterAssetBundle("rd_extras", "assets")
             .LoadAsset<GameObject>(VfxPrefabName);
-        if (bundle == null)
+        if (vfxPrefab == null)
             VELog.Warning($"[Bleeding] VFX prefab '{VfxPrefabName}' not found; bleeding runs without visual.");
 
         var se = ScriptableObject.CreateInstance<BleedingDotStatusEffect>();
@@ -281,10 +281,10 @@ internal static class SE_Bleeding
         se.m_tickEffect = new EffectList();
         // Without the prefab an empty start-effect list is used, so the DoT still works with no
         // visuals.
-        se.m_startEffects = bundle == null ? new EffectList()
+        se.m_startEffects = vfxPrefab == null ? new EffectList()
             : new EffectList { m_effectPrefabs = new[]
             {
-                new EffectList.EffectData { m_prefab = bundle, m_enabled = true,
+                new EffectList.EffectData { m_prefab = vfxPrefab, m_enabled = true,
                     m_attach = true, m_follow = false, m_scale = true }
             } };
 

@@ -81,7 +81,7 @@ internal static class VE_AudioMixerFix
             {
                 var groupsByName = GetGroupsByName(masterMixer);
 
-                // Without an "SFX" group nothing is moved, and routedMixer stays unchanged so the
+                // Without an "SFX" group nothing is routed, and routedMixer stays unchanged so the
                 // next tick tries again.
                 if (groupsByName.TryGetValue(FallbackGroup, out var fallbackGroup))
                 {
@@ -101,7 +101,7 @@ internal static class VE_AudioMixerFix
                         }
                     }
 
-                    var moved = 0;
+                    var routed = 0;
                     foreach (var audioSource in audioSources)
                     {
                         if (audioSource == null) continue;
@@ -117,11 +117,11 @@ internal static class VE_AudioMixerFix
 
                         // Sources already on the game mixer are reassigned too, so this counts
                         // every source visited, not only the ones that changed.
-                        moved++;
+                        routed++;
                     }
 
                     routedMixer = masterMixer;
-                    VELog.Info($"[VE_AudioMixerFix] Routed {moved} audio sources to the game mixer.");
+                    VELog.Info($"[VE_AudioMixerFix] Routed {routed} audio sources to the game mixer.");
                 }
             }
 
