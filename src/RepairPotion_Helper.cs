@@ -22,10 +22,10 @@ namespace Vikings_Extras
         private const string CooldownEffectName = "SE_RD_Repair_Potion_Cooldown";
         private const string CooldownCustomDataKey = "rd_repair_potion_lastuse";
         /// <summary>
-        /// Must hash the same text as CooldownEffectName. The spawn patch looks the active icon up
-        /// by this hash, and a mismatch would add a duplicate icon on every spawn.
+        /// The spawn patch looks the active icon up by this hash, so it does not add a duplicate
+        /// icon on every spawn.
         /// </summary>
-        internal static readonly int CooldownEffectHash = "SE_RD_Repair_Potion_Cooldown".GetStableHashCode();
+        internal static readonly int CooldownEffectHash = CooldownEffectName.GetStableHashCode();
 
         private const string RepairPotionVfxName = "vfx_potion_repair_inventory_rd_extras";
         private const string RepairPotionSfxName = "sfx_potion_repair_inventory_rd_extras";
@@ -42,7 +42,7 @@ namespace Vikings_Extras
         private const double MaxFutureDriftSeconds = 300.0;
         // Maximum plausible difference between a stored timestamp and "now". If a player
         // manually edits a save to a different time, we ignore it.
-        private const double MaxReasonableStoredAgeSeconds = 3600.0 * 1.0;
+        private const double MaxReasonableStoredAgeSeconds = 3600.0;
 
         /// <summary>
         /// Static, so it lasts for the whole game session across respawns. It is also the first

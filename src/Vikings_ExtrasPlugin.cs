@@ -12,8 +12,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Diagnostics;
-using BepInEx.Configuration;
-using Debug = System.Diagnostics.Debug;
 
 namespace Vikings_Extras
 {
